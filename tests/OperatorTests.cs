@@ -88,5 +88,13 @@ namespace WinTestRunner.Tests
 				}
 			}
 		}
+
+		[Fact]
+		public void SimpleCrossoverPointStateTakesItsLastBranchFromTheSecondParent()
+		{
+			Flib first = CreateParent(1, 0), second = CreateParent(1, 1);
+			for (int seed = 0; seed < 20; seed++)
+				Assert.Equal(1, new SimpleCrossover().CreateChild(new Random(seed), first, second).States[0].Branches[1].Output);
+		}
 	}
 }

@@ -21,7 +21,7 @@ namespace Flibs
 				else if (i > crossoverIndex)
 					child.States[i] = secondParent.States[i].Clone();
 				else
-					child.States[i] = CreateState(random, firstParent.States[i], firstParent.States[i]);
+					child.States[i] = CreateState(random, firstParent.States[i], secondParent.States[i]);
 
 			}
 
