@@ -69,6 +69,7 @@ namespace WinTestRunner.Tests
 				Assert.Equal("   Лучший предсказатель 5", lines[1]);
 				Assert.Equal("   Средний предсказатель 4", lines[2]);
 				Assert.Equal("   Худший предсказатель 3", lines[3]);
+				Assert.Equal("              0         1", lines[4]);
 				Assert.Equal("    0     1   0     0   1", lines[5]);
 				Assert.Equal("    1     1   1     0   0", lines[6]);
 				viewer.Close();
@@ -99,6 +100,42 @@ namespace WinTestRunner.Tests
 				generationSize.Value = 10;
 				Assert.Equal(10, elitism.Value);
 			}
+		}
+
+		[Fact]
+		public void MainFormOpensItsWindowsAndDisposesThemOnClose()
+		{
+			using (MainForm form = new MainForm())
+			{
+				form.Show();
+				((NumericUpDown)form.Controls["_generationSizeNumeric"]).Value = 10;
+				((NumericUpDown)form.Controls["_generationCountNumeric"]).Value = 5;
+
+				Assert.True(CloseTheWindowOpenedBy((Button)form.Controls["_testButton"]).IsDisposed);
+				Assert.True(CloseTheWindowOpenedBy((Button)form.Controls["_showPlotsButton"]).IsDisposed);
+
+				form.Controls["_maskTextBox"].Text = "";
+				Assert.IsNotType<OutputForm>(CloseTheWindowOpenedBy((Button)form.Controls["_testButton"]));
+			}
+		}
+
+		static Form CloseTheWindowOpenedBy(Button button)
+		{
+			Form opened = null;
+			using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 })
+			{
+				timer.Tick += delegate
+				{
+					if (opened == null && Application.OpenForms.Count > 1)
+					{
+						opened = Application.OpenForms[Application.OpenForms.Count - 1];
+						opened.Close();
+					}
+				};
+				timer.Start();
+				button.PerformClick();
+			}
+			return opened;
 		}
 	}
 }

@@ -80,12 +80,12 @@ namespace WinTestRunner
 
 		private void FlibViewer_Load(object sender, EventArgs e)
 		{
-			// Each header line ends with a newline plus three spaces, so the column header row
-			// below starts indented.
+			// Each header line ends with a newline plus three spaces, so the next line starts
+			// indented; the last one ends with five, the width of a row's state index.
 			var s = string.Format("Количество экспериментов {0}\n   ",_experimentData._count);
 			s += string.Format("Лучший предсказатель {0}\n   ", _experimentData._best);
 			s += string.Format("Средний предсказатель {0}\n   ", _experimentData._average);
-			s += string.Format("Худший предсказатель {0}\n   ", _experimentData._worst);
+			s += string.Format("Худший предсказатель {0}\n     ", _experimentData._worst);
 
 			// The header lists input symbols 0 and 1, each right-aligned in 10 columns. That is
 			// the width of one branch cell (6 + 4), so the headers sit over the branch columns.

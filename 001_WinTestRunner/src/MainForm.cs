@@ -428,7 +428,8 @@ namespace WinTestRunner
 			// shown as an error box, and no output form opens.
 			try
 			{
-				new OutputForm(CraeteExecuteData()).ShowDialog();
+				using (OutputForm outputForm = new OutputForm(CraeteExecuteData()))
+					outputForm.ShowDialog();
 			}
 			catch (Exception exception)
 			{
@@ -459,9 +460,11 @@ namespace WinTestRunner
 		private int[] GetMask()
 		{
 			string s = _maskTextBox.Text;
-			// Only trailing spaces are removed. A leading or inner space fails the check below,
-			// and empty text yields an empty array.
+			// Only trailing spaces are removed. A leading or inner space fails the check below;
+			// empty text, which has no bit to predict, fails at once.
 			s = s.TrimEnd(' ');
+			if (s.Length == 0)
+				throw new Exception("Не правильная маска сигнала");
 			var array = new ArrayList();
 			foreach (var ch in s)
 			{
@@ -532,7 +535,8 @@ namespace WinTestRunner
 
 		private void _showPlotsButton_Click(object sender, EventArgs e)
 		{
-			new PlotViewer().ShowDialog();
+			using (PlotViewer plotViewer = new PlotViewer())
+				plotViewer.ShowDialog();
 		}
 	}
 }
