@@ -39,7 +39,7 @@ namespace WinTestRunner.Tests
 			for (int i = 0; i < data.GenerationCount; i++)
 			{
 				Assert.True(engine.ExecuteStep());
-				Assert.InRange(engine.AverageFitness, engine.WorstFitnes, engine.BestFitness);
+				Assert.InRange(engine.AverageFitness, engine.WorstFitness, engine.BestFitness);
 			}
 			Assert.False(engine.ExecuteStep());
 
@@ -69,7 +69,7 @@ namespace WinTestRunner.Tests
 		[Fact]
 		public void TournamentCreatorKeepsTheEliteAndTheGenerationSize()
 		{
-			ObservingCreator creator = new ObservingCreator(new TournamentGeneartionCreator(3));
+			ObservingCreator creator = new ObservingCreator(new TournamentGenerationCreator(3));
 			new Engine(CreateExecuteData(6, 12, new TwoPointCrossover(), creator, 1)).ExecuteStep();
 
 			Assert.Equal(12, creator.After.Count);
@@ -117,11 +117,11 @@ namespace WinTestRunner.Tests
 			public double[] Fitness;
 			public IList After;
 
-			public IList CreateGenearation(Random random, IList generation, IChildCreator childCreator)
+			public IList CreateGeneration(Random random, IList generation, IChildCreator childCreator)
 			{
 				Before = new ArrayList(generation);
 				Fitness = Before.Cast<Flib>().Select(f => f.Fitness).ToArray();
-				After = _creator.CreateGenearation(random, generation, childCreator);
+				After = _creator.CreateGeneration(random, generation, childCreator);
 				return After;
 			}
 		}

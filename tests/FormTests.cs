@@ -81,7 +81,7 @@ namespace WinTestRunner.Tests
 		{
 			using (MainForm form = new MainForm())
 			{
-				ComboBox crossover = (ComboBox)form.Controls["_crossoveComboBox"];
+				ComboBox crossover = (ComboBox)form.Controls["_crossoverComboBox"];
 				ComboBox generationCreator = (ComboBox)form.Controls["_generationCreatorComboBox"];
 				NumericUpDown elitism = (NumericUpDown)form.Controls["_elitismNumeric"];
 				NumericUpDown generationSize = (NumericUpDown)form.Controls["_generationSizeNumeric"];
@@ -93,7 +93,7 @@ namespace WinTestRunner.Tests
 				crossover.SelectedIndex = 1;
 				generationCreator.SelectedIndex = 1;
 				Assert.IsType<TwoPointCrossover>(form.GetCrossover());
-				Assert.IsType<TournamentGeneartionCreator>(form.GetGenerationCreator());
+				Assert.IsType<TournamentGenerationCreator>(form.GetGenerationCreator());
 				Assert.True(elitism.Enabled);
 
 				elitism.Value = 50;

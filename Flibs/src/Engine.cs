@@ -39,7 +39,7 @@ namespace Flibs
 				_bestFoundFlib = bestInGeneration.Clone();				
 
 			_bestFitness = bestInGeneration.Fitness;
-			_worstFitnes = ((Flib)_generation[GetWorstFlibIndex(_generation)]).Fitness;
+			_worstFitness = ((Flib)_generation[GetWorstFlibIndex(_generation)]).Fitness;
 			_averageFitness = CalculateAverageFitness();
 
 			if (_fitness < _bestFitness)
@@ -47,7 +47,7 @@ namespace Flibs
 
 			// The creator may return the same list changed in place, as SimpleGenerationCreator
 			// does, or a new list.
-			_generation = _executeData.GenerationCreator.CreateGenearation(_random, _generation, this);
+			_generation = _executeData.GenerationCreator.CreateGeneration(_random, _generation, this);
 
 			_stepCount++;
 			return true;
@@ -56,7 +56,7 @@ namespace Flibs
 		private double _fitness = 0;
 		private int _stepCount = 0;
 		private double _bestFitness = 0;
-		private double _worstFitnes = 0;
+		private double _worstFitness = 0;
 		private double _averageFitness = 0;
 
 		private double CalculateAverageFitness()
@@ -203,9 +203,9 @@ namespace Flibs
 			get { return _bestFitness; }
 		}
 
-		public double WorstFitnes
+		public double WorstFitness
 		{
-			get { return _worstFitnes; }
+			get { return _worstFitness; }
 		}
 
 		public double AverageFitness

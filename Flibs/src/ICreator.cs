@@ -22,7 +22,7 @@ namespace Flibs
 
 	public interface IGenerationCreator
 	{
-		IList CreateGenearation(Random random, IList generation, IChildCreator childCreator);
+		IList CreateGeneration(Random random, IList generation, IChildCreator childCreator);
 	}
 
 	public interface IMutation

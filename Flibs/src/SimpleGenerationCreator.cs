@@ -5,13 +5,13 @@ namespace Flibs
 
 	public class SimpleGenerationCreator : IGenerationCreator
 	{
-		#region IGenerarionCreator Members
+		#region IGenerationCreator Members
 
 		/// <summary>
 		/// Steady-state replacement: best flib bred with a random one, and the child overwrites the
 		/// worst in the same list.
 		/// </summary>
-		public IList CreateGenearation(Random random, IList generation, IChildCreator childCreator)
+		public IList CreateGeneration(Random random, IList generation, IChildCreator childCreator)
 		{
 			Flib firstParent = childCreator.GetBestFlib(generation);
 			Flib secondParent = (Flib)generation[random.Next(generation.Count)];

@@ -22,7 +22,7 @@ namespace WinTestRunner
 		private Label label7;
 		private NumericUpDown _mutationProbabilityNumeric;
 		private Label label6;
-		private ComboBox _crossoveComboBox;
+		private ComboBox _crossoverComboBox;
 		private Label label8;
 		private ComboBox _generationCreatorComboBox;
 		private Label label9;
@@ -39,7 +39,7 @@ namespace WinTestRunner
 			// Both combo boxes start at index 0, so GetCrossover and GetGenerationCreator only
 			// reach their default case if the item lists change. This also fires
 			// SelectedIndexChanged, so UpdateControls runs before Load.
-			_crossoveComboBox.SelectedIndex = 0;
+			_crossoverComboBox.SelectedIndex = 0;
 			_generationCreatorComboBox.SelectedIndex = 0;
 		}
 
@@ -71,7 +71,7 @@ namespace WinTestRunner
 			this.label7 = new System.Windows.Forms.Label();
 			this._mutationProbabilityNumeric = new System.Windows.Forms.NumericUpDown();
 			this.label6 = new System.Windows.Forms.Label();
-			this._crossoveComboBox = new System.Windows.Forms.ComboBox();
+			this._crossoverComboBox = new System.Windows.Forms.ComboBox();
 			this._generationCreatorComboBox = new System.Windows.Forms.ComboBox();
 			this.label8 = new System.Windows.Forms.Label();
 			this._passCountNumeric = new System.Windows.Forms.NumericUpDown();
@@ -270,16 +270,16 @@ namespace WinTestRunner
 			this.label6.Text = "Оператор скрещивания";
 			this.label6.TextAlign = System.Drawing.ContentAlignment.TopRight;
 			// 
-			// _crossoveComboBox
+			// _crossoverComboBox
 			// 
-			this._crossoveComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-			this._crossoveComboBox.Items.AddRange(new object[] {
+			this._crossoverComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+			this._crossoverComboBox.Items.AddRange(new object[] {
 																   "Одноточечный",
 																   "Двухточечный"});
-			this._crossoveComboBox.Location = new System.Drawing.Point(320, 104);
-			this._crossoveComboBox.Name = "_crossoveComboBox";
-			this._crossoveComboBox.Size = new System.Drawing.Size(121, 21);
-			this._crossoveComboBox.TabIndex = 19;
+			this._crossoverComboBox.Location = new System.Drawing.Point(320, 104);
+			this._crossoverComboBox.Name = "_crossoverComboBox";
+			this._crossoverComboBox.Size = new System.Drawing.Size(121, 21);
+			this._crossoverComboBox.TabIndex = 19;
 			// 
 			// _generationCreatorComboBox
 			// 
@@ -383,7 +383,7 @@ namespace WinTestRunner
 			this.Controls.Add(this._passCountNumeric);
 			this.Controls.Add(this._generationCreatorComboBox);
 			this.Controls.Add(this.label8);
-			this.Controls.Add(this._crossoveComboBox);
+			this.Controls.Add(this._crossoverComboBox);
 			this.Controls.Add(this.label6);
 			this.Controls.Add(this._mutationProbabilityNumeric);
 			this.Controls.Add(this.label7);
@@ -424,11 +424,11 @@ namespace WinTestRunner
 
 		private void _testButton_Click(object sender, EventArgs e)
 		{
-			// A bad mask or an unknown combo selection throws inside CraeteExecuteData. It is
+			// A bad mask or an unknown combo selection throws inside CreateExecuteData. It is
 			// shown as an error box, and no output form opens.
 			try
 			{
-				using (OutputForm outputForm = new OutputForm(CraeteExecuteData()))
+				using (OutputForm outputForm = new OutputForm(CreateExecuteData()))
 					outputForm.ShowDialog();
 			}
 			catch (Exception exception)
@@ -437,7 +437,7 @@ namespace WinTestRunner
 			}
 		}
 
-		private ExecuteData CraeteExecuteData()
+		private ExecuteData CreateExecuteData()
 		{
 			int stateCount = (int)_stateCountNumeric.Value;
 			int generationSize = (int)_generationSizeNumeric.Value;
@@ -480,7 +480,7 @@ namespace WinTestRunner
 
 		public ICrossover GetCrossover()
 		{
-			switch (_crossoveComboBox.SelectedIndex)
+			switch (_crossoverComboBox.SelectedIndex)
 			{
 				case 0:
 					return new SimpleCrossover();
@@ -500,7 +500,7 @@ namespace WinTestRunner
 				case 1:
 					// Only tournament selection takes the elitism value. The standard creator
 					// ignores it, which is why UpdateControls disables that control for index 0.
-					return new TournamentGeneartionCreator((int)_elitismNumeric.Value);
+					return new TournamentGenerationCreator((int)_elitismNumeric.Value);
 				default:
 					throw new Exception("Этот способ генерации поколения не реализован.");
 			}

@@ -293,7 +293,7 @@ namespace WinTestRunner
 				// AddArray.
 				x.Add((float)(x.Count+1));
 				bestFitness.Add((float)engine.BestFitness);
-				worstFitness.Add((float)engine.WorstFitnes);
+				worstFitness.Add((float)engine.WorstFitness);
 				averageFitness.Add((float)engine.AverageFitness);
 			}
 		}

@@ -3,9 +3,9 @@ namespace Flibs
 	using System;
 	using System.Collections;
 
-	public class TournamentGeneartionCreator : IGenerationCreator
+	public class TournamentGenerationCreator : IGenerationCreator
 	{
-		public TournamentGeneartionCreator(int elitismCount)
+		public TournamentGenerationCreator(int elitismCount)
 		{
 			_elitismCount = elitismCount;
 		}
@@ -18,7 +18,7 @@ namespace Flibs
 		/// The elite are copied over by reference, keeping their scores, and the rest are filled
 		/// with children of binary-tournament parents.
 		/// </summary>
-		public IList CreateGenearation(Random random, IList generation, IChildCreator childCreator)
+		public IList CreateGeneration(Random random, IList generation, IChildCreator childCreator)
 		{
 			ArrayList newGeneration = new ArrayList(generation.Count);
 			newGeneration.AddRange(childCreator.GetBestFlibs(generation, _elitismCount));
