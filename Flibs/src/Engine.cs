@@ -95,12 +95,12 @@ namespace Flibs
 			}
 		}
 
-		public static Flib CreateRandomFlib(Random _random, int stateCount)
+		public static Flib CreateRandomFlib(Random random, int stateCount)
 		{
 			Flib flib = new Flib(stateCount);
 			for (int i = 0; i < flib.States.Length; i++)
 			{
-				flib.States[i] = CreateRandomState(_random, stateCount);
+				flib.States[i] = CreateRandomState(random, stateCount);
 			}
 
 			return flib;

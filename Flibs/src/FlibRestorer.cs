@@ -31,8 +31,7 @@ namespace Flibs
 		private SortedList InitIndexesList(Flib flib)
 		{
 			SortedList indexes = new SortedList();
-			int index = 0;
-			AddIndex(indexes, index, flib);
+			AddIndex(indexes, 0, flib);
 			return indexes;
 		}
 

@@ -167,7 +167,7 @@ namespace WinTestRunner
 				ArrayList worstFitness = new ArrayList();
 				ArrayList averageFitness = new ArrayList();
 
-				ExecuteStep(engine, x, worstFitness, bestFitness, averageFitness);
+				ExecuteStep(engine, x, bestFitness, worstFitness, averageFitness);
 
 				// Accumulates this pass's per-step values into the running sums. After pass i,
 				// GetAverage divides the sums by i.
@@ -186,8 +186,8 @@ namespace WinTestRunner
 						BeginInvoke(new RedrawPlotEventHandler(UpdateData), new object[]
 						{
 							x,
-							GetAverage(averageWorst, i),
 							GetAverage(averageBest, i),
+							GetAverage(averageWorst, i),
 							GetAverage(averageAverage, i),
 							engine.BestFoundFlib
 						});
